@@ -171,7 +171,7 @@ public class PathWorldViewer : MonoBehaviour
             changer.myDistance = xPos;
         }
 
-        if (id == 25 || id == 26 || id == 27) {
+        if (id == 27 || id == 28 || id == 29) {
             // switch bin around
             item.GetComponentsInChildren<PortalScript>()[0].myDist = xPos;
         }

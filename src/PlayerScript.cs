@@ -639,6 +639,7 @@ public class PlayerScript : MonoBehaviour
         }
         return Mathf.Sqrt(2 * h * Mathf.Abs(grav * gravMultiplier)) * -Mathf.Sign(grav);
     }
+    public enum Shape { Cube, Rocket, Wave, Hedron, Ufo }
     /// <summary>
     /// The shape index selects shapes[]: 0 cube, 1 rocket, 2 wave, 3 hedron, 4 ufo.
     /// </summary>
@@ -791,6 +792,13 @@ public class PlayerScript : MonoBehaviour
         if (dead)
         {
             return;
+        }
+        if (!noDeath || deathOverride)
+        {
+            dead = true;
+            transform.parent.gameObject.SetActive(false);
+            Instantiate(DeathFX, transform.position, transform.rotation);
+            Instantiate(cam, cam.transform.position, cam.transform.rotation);
         }
     }
     public void Win()

@@ -10,7 +10,7 @@ public class Playtester : MonoBehaviour
     {
         musicSource.clip = LevelEditor.song;
         // songStartTime is in milliseconds. For example, 1500 gives 1.5 seconds.
-        musicSource.time = LevelEditor.songStartTime / 1000;
+        musicSource.time = LevelEditor.songStartTime / 1000.0f;
     }
 
     void Update()

@@ -34,5 +34,6 @@ public class PracticeButtonScript : MonoBehaviour
     public void DeleteCP()
     {
         NullifyPlayerInput();
+        FindObjectOfType<PauseMenuManager>().DeleteCheckpoint();
     }
 }

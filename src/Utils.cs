@@ -3,15 +3,15 @@ using UnityEngine.SceneManagement;
 
 public static class Utils
 {
-    public static Vector3 ChangeX(Vector3 v, float x)
+    public static Vector3 ChangeX(this Vector3 v, float x)
     {
         return new Vector3(x, v.y, v.z);
     }
-    public static Vector3 ChangeY(Vector3 v, float y)
+    public static Vector3 ChangeY(this Vector3 v, float y)
     {
         return new Vector3(v.x, y, v.z);
     }
-    public static Vector3 ChangeZ(Vector3 v, float z)
+    public static Vector3 ChangeZ(this Vector3 v, float z)
     {
         return new Vector3(v.x, v.y, z);
     }
