@@ -127,7 +127,10 @@ public static class Commands
     static string Type(string text)
     {
         var (type, target, member, rest) = Target(text);
-        ((TMP_InputField)Value(type, target, member)).Type(rest);
+        // The field's text is selected and typed over
+        var field = (TMP_InputField)Value(type, target, member);
+        field.text = "";
+        field.Type(rest);
         return "";
     }
 
