@@ -10,8 +10,15 @@ public static class Program
         while (!Engine.QuitRequested && (line = System.Console.ReadLine()) != null)
         {
             if (line.Trim() == "quit") break;
-            string output = Commands.Run(line);
-            if (output.Length > 0) System.Console.WriteLine(output);
+            try
+            {
+                string output = Commands.Run(line);
+                if (output.Length > 0) System.Console.WriteLine(output);
+            }
+            catch (System.Exception e)
+            {
+                System.Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+            }
         }
         return 0;
     }
