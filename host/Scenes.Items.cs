@@ -12,18 +12,26 @@ public static partial class Scenes
     {
         var fxMat = Mat("Speed Portal FX");
         var items = new GameObject[32];
+        // The built-in layouts (Save3) use 2, 3 and 5 as blocks, 8 as the spikes in pits, 6 and 7 as orbs and
+        // 9 as a sawblade, so there the other items take free numbers
+        int[] at = editor ? new[] { 2, 3, 4, 5, 6, 7, 8, 9 } : new[] { 9, 23, 7, 6, 21, 22, 4, 24 };
         items[0] = Block("Block");
         items[1] = Hazard("Spike");
-        items[2] = Hazard("Sawblade");
-        Add<SawbladeScript>(items[2]);
-        items[3] = Hazard("Spikeball");
-        Add<SpikeballScript>(items[3]);
-        items[4] = Orb("Jump Orb", o => { });
-        items[5] = Orb("Gravity Orb", o => o.changeGrav = true);
-        items[6] = Orb("Reverse Orb", o => o.reverseVelocity = true);
-        items[7] = Orb("Slam Orb", o => o.slam = true);
-        items[8] = Block("Half Block", 0.5f);
-        items[9] = Block("Slab", 0.25f);
+        Add<SawbladeScript>(items[at[0]] = Hazard("Sawblade"));
+        Add<SpikeballScript>(items[at[1]] = Hazard("Spikeball"));
+        items[at[2]] = Orb("Jump Orb", o => { });
+        items[at[3]] = Orb("Gravity Orb", o => o.changeGrav = true);
+        items[at[4]] = Orb("Reverse Orb", o => o.reverseVelocity = true);
+        items[at[5]] = Orb("Slam Orb", o => o.slam = true);
+        items[at[6]] = Block("Half Block", 0.5f);
+        items[at[7]] = Block("Slab", 0.25f);
+        if (!editor)
+        {
+            items[2] = Block("Block 2");
+            items[3] = Block("Block Top");
+            items[5] = Block("Pillar");
+            items[8] = Hazard("Floor Spikes", 0.5f);
+        }
         items[editor ? 10 : 11] = Pad("Gravity Pad", true);
         items[editor ? 11 : 10] = Pad("Pad", false);
         string[] shapes = { "Cube", "Rocket", "Wave", "Hedron", "Ufo" };
@@ -34,8 +42,9 @@ public static partial class Scenes
         }
         items[17] = Portal("Mini Portal", p => { p.portalFunction = PortalScript.PortalFunction.Size; p.size = 0.5f; });
         items[18] = Portal("Normal Size Portal", p => p.portalFunction = PortalScript.PortalFunction.Size);
-        items[19] = Portal("Gravity Down Portal", p => p.portalFunction = PortalScript.PortalFunction.Gravity);
-        items[20] = Portal("Gravity Up Portal", p => { p.portalFunction = PortalScript.PortalFunction.Gravity; p.gravitySign = -1; });
+        // gravitySign 1 turns gravity upward (grav > 0), -1 back down
+        items[19] = Portal("Gravity Up Portal", p => p.portalFunction = PortalScript.PortalFunction.Gravity);
+        items[20] = Portal("Gravity Down Portal", p => { p.portalFunction = PortalScript.PortalFunction.Gravity; p.gravitySign = -1; });
         float[] speeds = { 10.4f, 12.9f, 15.6f };
         for (int i = 0; i < speeds.Length; i++)
         {
@@ -64,7 +73,13 @@ public static partial class Scenes
 
     static GameObject Block(string name, float height = 1) => Item(name, "Wall", false, GroundLayer, height);
 
-    static GameObject Hazard(string name) => Item(name, "Hazard", false);
+    // A hazard's box is smaller than its cell, as the spike's point is
+    static GameObject Hazard(string name, float height = 1)
+    {
+        GameObject go = Item(name, "Hazard", false, 0, height);
+        go.GetComponent<BoxCollider>().size = new Vector3(0.5f, height / 2, 0.5f);
+        return go;
+    }
 
     // The effect a hit shows: an inactive sphere that shrinks away once shown
     static GameObject OnHit(GameObject item)

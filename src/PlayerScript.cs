@@ -517,7 +517,7 @@ public class PlayerScript : MonoBehaviour
             {
                 gravDirection = 2;
             }
-            transform.localPosition = transform.localPosition.ChangeX(Mathf.Round(transform.localPosition.z));
+            transform.localPosition = transform.localPosition.ChangeX(Mathf.Round(transform.localPosition.x));
         }
 
         // Local Z is pinned to 0 each step so the player never leaves the path plane along that

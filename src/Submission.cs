@@ -107,7 +107,7 @@ public class Submission : MonoBehaviour
 
             int responseCode = 0;
 
-            if (www.isNetworkError || www.isHttpError)
+            if (www.isNetworkError)
             {
                 Debug.Log(www.error);
                 responseCode = 0;

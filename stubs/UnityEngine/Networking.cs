@@ -34,7 +34,6 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        static readonly HttpClient client = new HttpClient();
         readonly HttpRequestMessage request;
 
         public Result result { get; private set; } = Result.InProgress;
@@ -56,6 +55,8 @@ namespace UnityEngine.Networking
             var op = new UnityWebRequestAsyncOperation();
             op.task = Task.Run(async () =>
             {
+                // A client per request: it takes the proxy in force when it is sent (HTTP_PROXY, HttpClient.DefaultProxy)
+                using var client = new HttpClient();
                 try
                 {
                     HttpResponseMessage response = await client.SendAsync(request);
