@@ -241,6 +241,17 @@ public class PlayTests
         Assert.Equal(0, player.gravDirection);
     }
 
+    // Off the hedron, the built-in player's lane snaps to the nearest whole one, not back to the middle
+    [Fact]
+    public void BuiltInPlayerSnapsItsLaneToAWholeOne()
+    {
+        PlayerScript player = Level("Cosmic Growl");
+        TestSupport.Run("frames 3");
+        player.transform.localPosition = player.transform.localPosition.ChangeX(2.3f);
+        TestSupport.Run("frames 2");
+        Assert.Equal(2, player.transform.localPosition.x, 3);
+    }
+
     // Editor items: 4 jump, 5 gravity, 6 reverse, 7 slam orbs; 11 pad, 10 gravity pad (angle 0)
     [Theory]
     [InlineData(4, 0, 0, 20.551f, 0, -105.591f, 0)]

@@ -22,12 +22,6 @@ namespace UnityEngine
             if (start < data.Length) Array.Copy(data, start, target, 0, Math.Min(target.Length, data.Length - start));
             return true;
         }
-
-        public bool SetData(float[] source, int offsetSamples)
-        {
-            Array.Copy(source, 0, data, offsetSamples * channels, Math.Min(source.Length, data.Length - offsetSamples * channels));
-            return true;
-        }
     }
 
     public class AudioSource : Behaviour

@@ -79,8 +79,6 @@ namespace UnityEngine
 
         public static bool GetKey(string name) => GetKey(Parse(name));
 
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-
         static KeyCode Parse(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name.Replace(" ", ""), true);
 
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);

@@ -315,8 +315,6 @@ namespace UnityEngine
             if (Engine.Step(c)) Engine.coroutines.Add(c);
             return c;
         }
-
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -8,10 +8,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-        public Material() { }
-
-        public Material(Material source) => colors = new Dictionary<string, Color>(source.colors);
-
         public Color color
         {
             get { return GetColor("_Color"); }
@@ -50,8 +46,6 @@ namespace UnityEngine
         }
 
         public void SetPositions(Vector3[] points) => System.Array.Copy(points, positions, System.Math.Min(points.Length, positions.Length));
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class TrailRenderer : Renderer
@@ -137,8 +131,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         readonly List<Keyframe> keyList = new List<Keyframe>();
-
-        public Keyframe[] keys => keyList.ToArray();
 
         public int AddKey(float time, float value)
         {

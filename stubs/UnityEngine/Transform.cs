@@ -66,8 +66,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }

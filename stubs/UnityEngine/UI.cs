@@ -15,7 +15,6 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float minValue = 0, maxValue = 1;
         public float value;
     }
 
@@ -23,8 +22,6 @@ namespace UnityEngine.UI
     {
         public bool isOn;
     }
-
-    public class Button : Behaviour { }
 }
 
 namespace TMPro
@@ -35,8 +32,6 @@ namespace TMPro
     {
         public string text = "";
     }
-
-    public class TMP_Text : TextMeshProUGUI { }
 
     public class TMP_Dropdown : Behaviour
     {
