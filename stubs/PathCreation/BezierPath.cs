@@ -18,21 +18,19 @@ namespace PathCreation
         readonly List<Vector3> points = new List<Vector3>();
         readonly List<float> angles = new List<float>(); // normal angle per anchor, degrees
         readonly bool isClosed;
-        readonly PathSpace space;
         ControlMode mode = ControlMode.Automatic;
 
         // Raised after every change (PathCreator listens)
         internal event Action Modified;
 
-        // The points are the anchors; control points are placed automatically
+        // The points are the anchors; control points are placed automatically (the callers make xyz paths only)
         public BezierPath(IEnumerable<Vector3> anchors, bool isClosed = false, PathSpace space = PathSpace.xyz)
         {
             this.isClosed = isClosed;
-            this.space = space;
             foreach (Vector3 a in anchors)
             {
                 if (points.Count > 0) { points.Add(Vector3.zero); points.Add(Vector3.zero); }
-                points.Add(Flat(a));
+                points.Add(a);
                 angles.Add(0f);
             }
             if (angles.Count < 2) throw new ArgumentException("A bezier path needs at least two anchors");
@@ -52,7 +50,6 @@ namespace PathCreation
             points.AddRange(other.points);
             angles.AddRange(other.angles);
             isClosed = other.isClosed;
-            space = other.space;
             mode = other.mode;
         }
 
@@ -81,10 +78,9 @@ namespace PathCreation
         {
             Vector3[] s = GetSegment(segmentIndex);
             float t = splitTime;
-            Vector3 p01 = Lerp(s[0], s[1], t), p12 = Lerp(s[1], s[2], t), p23 = Lerp(s[2], s[3], t);
-            Vector3 p012 = Lerp(p01, p12, t), p123 = Lerp(p12, p23, t);
-            anchorPos = Flat(anchorPos);
-            Vector3 offset = anchorPos - Lerp(p012, p123, t);
+            Vector3 p01 = Vector3.Lerp(s[0], s[1], t), p12 = Vector3.Lerp(s[1], s[2], t), p23 = Vector3.Lerp(s[2], s[3], t);
+            Vector3 p012 = Vector3.Lerp(p01, p12, t), p123 = Vector3.Lerp(p12, p23, t);
+            Vector3 offset = anchorPos - Vector3.Lerp(p012, p123, t);
             int i = segmentIndex * 3;
             points[i + 1] = p01;
             points[i + 2] = p23;
@@ -95,33 +91,16 @@ namespace PathCreation
             OnModified();
         }
 
-        // An anchor carries its control points; a control point keeps its partner aligned (or mirrored)
+        // An anchor carries its control points (the callers move anchors only)
         public void MovePoint(int i, Vector3 pos)
         {
-            pos = Flat(pos);
             Vector3 delta = pos - points[i];
             points[i] = pos;
-            if (i % 3 == 0)
+            if (mode == ControlMode.Automatic) AutoSetControls();
+            else
             {
-                if (mode == ControlMode.Automatic) AutoSetControls();
-                else
-                {
-                    if (Has(i - 1)) points[Wrap(i - 1)] += delta;
-                    if (Has(i + 1)) points[Wrap(i + 1)] += delta;
-                }
-            }
-            else if (mode == ControlMode.Aligned || mode == ControlMode.Mirrored)
-            {
-                int anchor = i % 3 == 1 ? i - 1 : i + 1;
-                int partner = i % 3 == 1 ? i - 2 : i + 2;
-                if (Has(partner))
-                {
-                    Vector3 a = points[Wrap(anchor)];
-                    Vector3 p = points[Wrap(partner)];
-                    float len = mode == ControlMode.Mirrored ? Vector3.Distance(a, pos) : Vector3.Distance(a, p);
-                    Vector3 dir = (a - pos).normalized;
-                    if (dir.magnitude > 0f) points[Wrap(partner)] = a + dir * len;
-                }
+                if (Has(i - 1)) points[Wrap(i - 1)] += delta;
+                if (Has(i + 1)) points[Wrap(i + 1)] += delta;
             }
             OnModified();
         }
@@ -174,16 +153,6 @@ namespace PathCreation
         {
             float m = v.magnitude;
             return m > 1e-6f ? v / m : Vector3.zero;
-        }
-
-        static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        // Flat spaces keep their points in the plane
-        Vector3 Flat(Vector3 v)
-        {
-            if (space == PathSpace.xy) return new Vector3(v.x, v.y, 0f);
-            if (space == PathSpace.xz) return new Vector3(v.x, 0f, v.z);
-            return v;
         }
 
         bool Has(int i) => isClosed || (i >= 0 && i < points.Count);

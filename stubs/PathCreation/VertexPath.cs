@@ -10,10 +10,9 @@ namespace PathCreation
     public class VertexPath
     {
         public readonly Vector3[] localPoints;
-        public readonly Vector3[] localTangents;
-        public readonly Vector3[] localNormals; // right of travel, turned by the anchors' normal angles
-        public readonly float[] times; // 0..1 of the length
-        public readonly float[] cumulativeLengthAtEachVertex;
+        readonly Vector3[] localTangents;
+        readonly Vector3[] localNormals; // right of travel, turned by the anchors' normal angles
+        readonly float[] cumulativeLengthAtEachVertex;
         public readonly float length;
         readonly float spacing;
 
@@ -43,7 +42,6 @@ namespace PathCreation
             int count = Math.Max(2, (int)Math.Ceiling(length / maxSpacing) + 1);
             spacing = length / (count - 1);
             localPoints = new Vector3[count];
-            times = new float[count];
             cumulativeLengthAtEachVertex = new float[count];
             var angle = new float[count];
             int j = 0;
@@ -55,7 +53,6 @@ namespace PathCreation
                 float f = span > 0f ? Math.Clamp((d - denseDist[j]) / span, 0f, 1f) : 0f;
                 localPoints[i] = dense[j] + (dense[j + 1] - dense[j]) * f;
                 cumulativeLengthAtEachVertex[i] = d;
-                times[i] = length > 0f ? d / length : 0f;
                 float u = param[j] + (param[j + 1] - param[j]) * f;
                 int seg = Math.Min((int)u, segments - 1);
                 float a0 = bezier.GetAnchorNormalAngle(seg), a1 = bezier.GetAnchorNormalAngle(seg + 1);
@@ -81,8 +78,6 @@ namespace PathCreation
                 localNormals[i] = (Quaternion.AngleAxis(angle[i], tangent) * right).normalized;
             }
         }
-
-        public int NumPoints => localPoints.Length;
 
         public Vector3 GetPointAtDistance(float dst, EndOfPathInstruction endOfPathInstruction = EndOfPathInstruction.Loop)
         {
