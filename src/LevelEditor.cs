@@ -46,6 +46,7 @@ public class LevelEditor : MonoBehaviour
         // Returning to save selection clears the static level so a new save does not inherit the
         // last one.
         if (SceneManager.GetActiveScene().name == "Save Select") ResetMyData();
+        if (SceneManager.GetActiveScene().name == "HUB") SaveLevel();
         UpdateColors();
         // song follows songId every frame, so songId must always index a valid entry of songs.
         song = songs[songId];

@@ -72,6 +72,7 @@ public class CameraTests
         for (int i = 0; i < followers.Length; i++)
         {
             Assert.Same(spawner.spawnPoints[i], followers[i].pathCreator.transform.parent);
+            Assert.Equal(spawner.spawnPoints[i].position.x, followers[i].transform.position.x, 2);
             Assert.True(OffPath(followers[i].pathCreator.path, followers[i].transform.position) < 0.01f);
             Assert.True(Vector3.Distance(before[i], followers[i].transform.position) > 1f);
         }

@@ -51,8 +51,9 @@ public class MenuTests
         TestSupport.Run("call SaveSelect.FileButton 2", "frames 2");
         Assert.Equal("Level Settings", Scene);
         Assert.True(File.Exists(SaveSelect.GetPath("2")));
-        TestSupport.Run("type LevelSettings.nameField Second", "frames 1", "call LevelEditor.SaveLevel",
-            "call LevelEditor.GoToScene HUB", "frames 1", "call HubManager.GoToScene Save Select", "frames 2");
+        TestSupport.Run("type LevelSettings.nameField Second", "frames 1", "call LevelEditor.GoToScene HUB", "frames 1",
+            "call HubManager.GoToScene 2D Editor", "frames 2", "mouse 960 540", "tap Mouse0", "frames 1",
+            "call FlatEditor.SaveAndQuit", "frames 1", "call HubManager.GoToScene Save Select", "frames 2");
         select = Object.FindObjectOfType<SaveSelect>();
         Assert.Equal(new[] { "New File", "Second", "New File" }, System.Array.ConvertAll(select.fileTexts, t => t.text));
         Assert.Equal("Default Name", LevelEditor.levelName);
@@ -60,6 +61,7 @@ public class MenuTests
         TestSupport.Run("call SaveSelect.FileButton 2", "frames 1");
         Assert.Equal("HUB", Scene);
         Assert.Equal("Second", LevelEditor.levelName);
+        Assert.Equal(new int[,] { { 0, 9, 0, 0, 0 } }, LevelEditor.levelData);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

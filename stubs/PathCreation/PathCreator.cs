@@ -32,7 +32,7 @@ namespace PathCreation
 
         public VertexPath path
         {
-            get { return vertexPath ??= new VertexPath(bezier); }
+            get { return vertexPath ??= new VertexPath(bezier, transform); }
         }
 
         // Instantiate copies public fields only: a clone takes its own copy of the original's path

@@ -5,10 +5,11 @@ using UnityEngine;
 
 namespace PathCreation
 {
-    // The bezier curve sampled into points spaced evenly along its length. Points are used as world
-    // positions (the creator's transform is ignored).
+    // The bezier curve sampled into points spaced evenly along its length, in the creator's local
+    // space; queries answer in world space through the creator's transform (position and rotation).
     public class VertexPath
     {
+        readonly Transform transform;
         public readonly Vector3[] localPoints;
         readonly Vector3[] localTangents;
         readonly Vector3[] localNormals; // right of travel, turned by the anchors' normal angles
@@ -16,8 +17,9 @@ namespace PathCreation
         public readonly float length;
         readonly float spacing;
 
-        internal VertexPath(BezierPath bezier, float maxSpacing = 0.1f)
+        internal VertexPath(BezierPath bezier, Transform transform, float maxSpacing = 0.1f)
         {
+            this.transform = transform;
             // Fine polyline of the curve, with the bezier parameter (segment + t) of each point
             var dense = new List<Vector3>();
             var param = new List<float>();
@@ -82,7 +84,7 @@ namespace PathCreation
         public Vector3 GetPointAtDistance(float dst, EndOfPathInstruction endOfPathInstruction = EndOfPathInstruction.Loop)
         {
             int i = Locate(dst, endOfPathInstruction, out float f);
-            return localPoints[i] + (localPoints[i + 1] - localPoints[i]) * f;
+            return transform.rotation * (localPoints[i] + (localPoints[i + 1] - localPoints[i]) * f) + transform.position;
         }
 
         public Vector3 GetPointAtTime(float t, EndOfPathInstruction endOfPathInstruction = EndOfPathInstruction.Loop)
@@ -98,18 +100,19 @@ namespace PathCreation
             Vector3 normal = (localNormals[i] + (localNormals[i + 1] - localNormals[i]) * f).normalized;
             if (tangent.magnitude < 0.5f) tangent = localTangents[i];
             if (normal.magnitude < 0.5f) normal = localNormals[i];
-            return Quaternion.LookRotation(tangent, normal);
+            return transform.rotation * Quaternion.LookRotation(tangent, normal);
         }
 
         public float GetClosestDistanceAlongPath(Vector3 worldPoint)
         {
+            Vector3 localPoint = Quaternion.Inverse(transform.rotation) * (worldPoint - transform.position);
             float best = float.MaxValue, bestDist = 0f;
             for (int i = 0; i < localPoints.Length - 1; i++)
             {
                 Vector3 a = localPoints[i], ab = localPoints[i + 1] - a;
                 float abab = Vector3.Dot(ab, ab);
-                float f = abab > 0f ? Math.Clamp(Vector3.Dot(worldPoint - a, ab) / abab, 0f, 1f) : 0f;
-                Vector3 off = worldPoint - (a + ab * f);
+                float f = abab > 0f ? Math.Clamp(Vector3.Dot(localPoint - a, ab) / abab, 0f, 1f) : 0f;
+                Vector3 off = localPoint - (a + ab * f);
                 float sq = Vector3.Dot(off, off);
                 if (sq < best)
                 {

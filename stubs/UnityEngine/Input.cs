@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
         static HashSet<KeyCode> now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
         static Vector3 pointer, pointerBefore;
         static Vector2 nextScroll;
@@ -42,8 +42,8 @@ namespace UnityEngine
         // The host's side: what is held now, where the pointer is, and one frame of wheel
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down) held.Add(key);
-            else held.Remove(key);
+            if (down && held.Add(key)) pressed.Add(key);
+            else if (!down) held.Remove(key);
         }
 
         public static void SetMousePosition(float x, float y) => pointer = new Vector3(x, y, 0);
@@ -53,6 +53,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             held.Clear();
+            pressed.Clear();
             now.Clear();
             before.Clear();
             pointer = pointerBefore = mousePosition = Vector3.zero;
@@ -64,6 +65,8 @@ namespace UnityEngine
         internal static void NextFrame()
         {
             before = now;
+            before.ExceptWith(pressed); // let go and pressed again since the last frame: a new press
+            pressed.Clear();
             now = new HashSet<KeyCode>(held);
             pointerBefore = mousePosition;
             mousePosition = pointer;
