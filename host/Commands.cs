@@ -137,15 +137,12 @@ public static class Commands
     static string Set(string text)
     {
         var (type, target, member, rest) = Target(text);
-        object held = type.GetField(member, Members) != null ? Value(type, target, member) : null;
+        FieldInfo field = type.GetField(member, Members);
+        object held = field.GetValue(field.IsStatic ? null : target);
         if (held is Slider slider) slider.value = Number(rest);
         else if (held is Toggle toggle) toggle.isOn = bool.Parse(rest);
         else if (held is TMP_Dropdown dropdown) dropdown.value = int.Parse(rest);
-        else
-        {
-            FieldInfo field = type.GetField(member, Members);
-            field.SetValue(field.IsStatic ? null : target, Parse(rest, field.FieldType));
-        }
+        else field.SetValue(field.IsStatic ? null : target, Parse(rest, field.FieldType));
         return "";
     }
 

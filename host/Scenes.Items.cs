@@ -34,7 +34,7 @@ public static partial class Scenes
         }
         items[editor ? 10 : 11] = Pad("Gravity Pad", true);
         items[editor ? 11 : 10] = Pad("Pad", false);
-        string[] shapes = { "Cube", "Rocket", "Wave", "Hedron", "Ufo" };
+        string[] shapes = System.Enum.GetNames(typeof(PlayerScript.Shape));
         for (int i = 0; i < shapes.Length; i++)
         {
             int shape = i;

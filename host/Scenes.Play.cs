@@ -9,11 +9,7 @@ public static partial class Scenes
     // How far ahead of the player the world generators spawn items
     const float RenderDistance = 50;
 
-    static void PlaytesterScene() => EditorPlayScene();
-
-    static void OnlineLevelsPlayerScene() => EditorPlayScene();
-
-    // The editor's level: PathSetterEditor lays LevelEditor.pathData over the creator's path in the player's Awake
+    // Playtester and Online Levels Player: the editor's level: PathSetterEditor lays LevelEditor.pathData over the creator's path in the player's Awake
     static void EditorPlayScene()
     {
         LevelEditor editor = LevelEditorObj();
@@ -82,9 +78,9 @@ public static partial class Scenes
         player.playerRoot = follower.gameObject;
         player.groundLayer = 1 << GroundLayer;
         player.gfx = Obj("Player Gfx", body.transform);
-        string[] shapes = { "Cube", "Rocket", "Wave", "Hedron", "Ufo" };
-        player.shapes = Many(5, i => Add<MeshRenderer>(Obj(shapes[i], player.gfx.transform)).gameObject);
-        for (int i = 1; i < 5; i++) player.shapes[i].SetActive(false);
+        string[] shapes = System.Enum.GetNames(typeof(PlayerScript.Shape));
+        player.shapes = Many(shapes.Length, i => Add<MeshRenderer>(Obj(shapes[i], player.gfx.transform)).gameObject);
+        for (int i = 1; i < shapes.Length; i++) player.shapes[i].SetActive(false);
         player.particles = Obj("Particles", body.transform);
         player.runParticles = Add<ParticleSystem>(Obj("Run Particles", player.particles.transform)).gameObject;
         player.shipParticles = Inactive(Add<ParticleSystem>(Obj("Ship Particles", player.particles.transform)).gameObject);

@@ -22,10 +22,10 @@ public static partial class Scenes
         Add("Path Editor", PathEditorScene);
         Add("Camera Animator Hub", CameraAnimatorHubScene);
         Add("Camera Animator", CameraAnimatorScene);
-        Add("Playtester", PlaytesterScene);
+        Add("Playtester", EditorPlayScene);
         Add("Submission", SubmissionScene);
         Add("Online Levels Hub", OnlineLevelsHubScene);
-        Add("Online Levels Player", OnlineLevelsPlayerScene);
+        Add("Online Levels Player", EditorPlayScene);
         foreach (string level in BuiltInLevels) Add(level, BuiltInLevelScene);
         Add("Path Examples", PathExamplesScene);
     }

@@ -105,8 +105,7 @@ namespace PathCreation
             OnModified();
         }
 
-        // For VertexPath and the copy
-        internal int NumAnchors => angles.Count;
+        // For VertexPath
         internal int NumSegments => isClosed ? angles.Count : angles.Count - 1;
         internal bool IsClosed => isClosed;
         internal float GetAnchorNormalAngle(int anchorIndex) => angles[anchorIndex % angles.Count];

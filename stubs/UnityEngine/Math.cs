@@ -449,37 +449,23 @@ namespace UnityEngine
     // A half-line; direction kept normalized
     public struct Ray
     {
-        Vector3 dir;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            dir = direction.normalized;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
+        public Vector3 origin { get; }
 
-        public Vector3 direction
-        {
-            get { return dir; }
-            set { dir = value.normalized; }
-        }
+        public Vector3 direction { get; }
 
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
-
-        public override string ToString() => "Origin: " + origin + ", Dir: " + dir;
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     // A set of layers, one bit each
     public struct LayerMask
     {
         int mask;
-
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
 
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int bits) => new LayerMask { mask = bits };

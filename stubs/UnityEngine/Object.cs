@@ -167,7 +167,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keep;
-        internal int order;
         public bool activeSelf { get; internal set; } = true;
         public string tag = "Untagged";
         public int layer;
@@ -191,7 +190,6 @@ namespace UnityEngine
         {
             this.name = name;
             Engine.objects.Add(this);
-            order = Engine.nextOrder++;
             Attach((Transform)Activator.CreateInstance(transformType, true));
             if (activate) Engine.Activate(this);
         }

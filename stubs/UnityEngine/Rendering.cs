@@ -112,7 +112,7 @@ namespace UnityEngine
         {
             foreach (Animator a in Engine.Find(typeof(Animator), false).Cast<Animator>())
             {
-                if (a.enabled) a.normalizedTime += dt;
+                if (a.enabled) a.Update(dt);
             }
         }
     }

@@ -62,16 +62,10 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : Behaviour
     {
-        static EventSystem currentSystem;
-
         // Whether the pointer is over UI, as the host says
         public static bool PointerOverUI;
 
-        public static EventSystem current
-        {
-            get { return currentSystem != null ? currentSystem : Object.FindObjectOfType<EventSystem>(); }
-            set { currentSystem = value; }
-        }
+        public static EventSystem current => Object.FindObjectOfType<EventSystem>();
 
         public bool IsPointerOverGameObject() => PointerOverUI;
     }
