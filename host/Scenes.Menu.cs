@@ -47,7 +47,7 @@ public static partial class Scenes
         settings.songAuthorText = Text("Song Author Text", canvas);
         settings.playButtonImage = ImageObj("Play Button", canvas);
         settings.songStartField = Field("Song Start Field", canvas);
-        settings.songStartField.onValidateInput = (text, index, added) => char.IsDigit(added) ? added : '\0'; // an integer field
+        settings.songStartField.onValidateInput = (text, index, added) => char.IsDigit(added) || added == '-' && index == 0 ? added : '\0'; // an integer field
         settings.floorText = Text("Floor Text", canvas);
         settings.backgroundText = Text("Background Text", canvas);
         settings.startColorSlider = SliderObj("Start Color Slider", canvas);

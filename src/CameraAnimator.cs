@@ -39,8 +39,8 @@ public class CameraAnimator : MonoBehaviour // [X, Y, Z, Time]
         pathFollower = GameObject.FindObjectOfType<PathFollower>();
         pathCreator = GameObject.FindObjectOfType<PathCreator>();
         Time.timeScale = timeScale;
-        // Skips rebuilding when there are no path rows; UpdatePath needs at least two rows.
-        if (LevelEditor.pathData.GetLength(0) > 0)
+        // Skips rebuilding when there are fewer than two path rows; UpdatePath needs at least two.
+        if (LevelEditor.pathData.GetLength(0) > 1)
         {
             UpdatePath();
 
@@ -94,8 +94,8 @@ public class CameraAnimator : MonoBehaviour // [X, Y, Z, Time]
         playerHeight += vel*spd*Time.deltaTime;
 
         
-        // Ends on Escape while recording, or automatically once the rider passes 2100 units.
-        if (Input.GetKey(KeyCode.Escape) && pathFollower.ready || PathFollower.distanceTravelled > 2100f)
+        // Ends on Escape, or automatically once the rider passes 2100 units.
+        if (Input.GetKey(KeyCode.Escape) || PathFollower.distanceTravelled > 2100f)
         {
             if (pathFollower.ready)
             {

@@ -217,9 +217,8 @@ public class FlatEditor : MonoBehaviour
         //Delete items
         if (Input.GetMouseButton(1))
         {
-            // Truncation rather than rounding, so x here can differ from the rounded x used for
-            // placing. For example, x = 3.6 deletes in column 3 but places in column 4.
-            int xValue = (int)(mousePosWorld.x);
+            // The rounded x, the same column that placing uses.
+            int xValue = (int)(mousePosWorldInt.x);
             if (xValue >= 0 && xValue <= 1999)
             {
                 List<GameObject> foundList = levelData[currentZ + 4][xValue];

@@ -51,6 +51,7 @@ public class FlatMusic : MonoBehaviour
             if (xPosition >= 1998)
             {
                 StopSong();
+                return;
             }
             // Scans every layer, so speed changes apply whatever layer is being viewed.
             for (int i = 0; i < levelData.Length; i++)

@@ -44,9 +44,9 @@ public class LevelPathEditor : MonoBehaviour
         PathFollower.distanceTravelled = 0;
         cam = FindObjectOfType<Camera>();
         pathCreator = FindObjectOfType<PathCreator>();
-        // Saved anchors replace the scene's default ones only when there is saved path data;
+        // Saved anchors replace the scene's default ones only when there are at least two;
         // otherwise the defaults stay.
-        if (LevelEditor.pathData != null && LevelEditor.pathData.GetLength(0) > 0) 
+        if (LevelEditor.pathData != null && LevelEditor.pathData.GetLength(0) > 1) 
         {
             for (int i = 0; i < anchorObjects.Count; i++)
             {

@@ -63,9 +63,9 @@ public class LevelSettings : MonoBehaviour
         // start time is clamped against its length.
         myAudioSource.clip = LevelEditor.song;
 
-        // An empty field is treated as invalid, which keeps int.Parse below from throwing on an
-        // empty string.
-        songStartIsValid = songStartField.text.Length > 0;
+        // Text that is not a whole int (empty, a lone minus sign, an overlarge number) is treated as
+        // invalid, which keeps int.Parse below from throwing.
+        songStartIsValid = int.TryParse(songStartField.text, out _);
 
         if (songStartIsValid && myAudioSource.clip != null)
         {
@@ -78,7 +78,7 @@ public class LevelSettings : MonoBehaviour
             if (int.Parse(songStartField.text) < 0)
                 songStartField.text = "0";
         }
-        else if (!songStartField.isFocused)
+        else if (!songStartIsValid && !songStartField.isFocused)
         {
             // Resetting only when unfocused lets the user clear the field while typing without it
             // snapping back to 0.

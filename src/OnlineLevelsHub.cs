@@ -96,8 +96,8 @@ public class OnlineLevelsHub : MonoBehaviour
 
     public void GoButtonPressed()
     {
-        // int.Parse throws if the input box is empty or not a number.
-        LoadLevel(int.Parse(idInput.text));
+        // An empty box or one that is not a number loads nothing.
+        if (int.TryParse(idInput.text, out int id)) LoadLevel(id);
     }
 
     private void LoadRecentLevels()

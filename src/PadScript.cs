@@ -61,10 +61,10 @@ public class PadScript : MonoBehaviour
 
                 // Non-hedron shapes flip only when gravity does not already match the pad, so a
                 // matching pad acts like a normal jump without a flip.
-                if (Mathf.Sign(player.grav) != gravMult && player.GetCubeShape() != (int)PlayerScript.Shape.Hedron)
+                if (player.GetCubeShape() != (int)PlayerScript.Shape.Hedron)
                 {
                     player.vsp = player.velocityForHeight(jumpHeight);
-                    player.grav *= -1;
+                    if (Mathf.Sign(player.grav) != gravMult) player.grav *= -1;
                 }
 
                 if (player.GetCubeShape() == (int)PlayerScript.Shape.Hedron)

@@ -24,8 +24,8 @@ public class PathSetterEditor : MonoBehaviour
     {
         pathCreator = FindObjectOfType<PathCreator>();
         // GetLength is read before the null check below, so pathData must not be null when this
-        // runs.
-        if (LevelEditor.pathData.GetLength(0) <= 0) { return; }
+        // runs. Fewer than two rows leave the path as it is.
+        if (LevelEditor.pathData.GetLength(0) <= 1) { return; }
 
         int[,] pathData = LevelEditor.pathData;
         if (pathData == null)

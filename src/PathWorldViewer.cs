@@ -255,6 +255,7 @@ public class PathWorldViewer : MonoBehaviour
 
     void UpdateSlider() {
         // set correct value
-        slider.value = (playerPos / furthestBlockX);
+        // With furthestBlockX 0 the marker can only be at 0.
+        slider.value = furthestBlockX > 0 ? playerPos / furthestBlockX : 0;
     }
 }

@@ -220,14 +220,15 @@ public class PauseMenuManager : MonoBehaviour
     {
         var checkpoints = GameObject.FindGameObjectsWithTag("Checkpoint");
 
-        if (checkpoints != null && checkpoints.Length > 0)
+        // FindGameObjectsWithTag gives no ordering guarantee. A run only goes forward from the
+        // checkpoint it restarted at, so the newest is the one farthest along the path.
+        GameObject newest = null;
+        foreach (GameObject cp in checkpoints)
         {
-            // Treats the last tagged object as the newest; FindGameObjectsWithTag gives no
-            // ordering guarantee.
-            return checkpoints[checkpoints.Length - 1];
+            if (!newest || cp.GetComponent<CheckpointScript>().savedX >= newest.GetComponent<CheckpointScript>().savedX) newest = cp;
         }
 
-        return null;
+        return newest;
     }
 
     public static void DestroyAllCheckpoints()

@@ -159,16 +159,18 @@ public class PlayerScript : MonoBehaviour
         cs.savedZ = transform.localPosition.x;
     }
     /// <summary>
-    /// Returns the last element of the tagged array, or null when there are no checkpoints.
+    /// Returns the checkpoint farthest along the path, which is the newest, since a run only goes
+    /// forward from the one it restarted at; null when there are no checkpoints.
     /// </summary>
     public static GameObject GetRecentCheckpoint()
     {
         GameObject[] checkpoints = GameObject.FindGameObjectsWithTag("Checkpoint");
-        if (checkpoints != null && checkpoints.Length > 0)
+        GameObject newest = null;
+        foreach (GameObject cp in checkpoints)
         {
-            return checkpoints[checkpoints.Length - 1];
+            if (!newest || cp.GetComponent<CheckpointScript>().savedX >= newest.GetComponent<CheckpointScript>().savedX) newest = cp;
         }
-        return null;
+        return newest;
     }
 
         void FixedUpdate()
@@ -340,15 +342,6 @@ public class PlayerScript : MonoBehaviour
         }
         else if (isWave)
         {
-            // vsp is about to be overwritten by the wave's fixed slope, so zeroing it here has no
-            // lasting effect.
-            if (Physics.CheckBox(transform.position, new Vector3(.25f, .250001f, .25f) / 2 * transform.localScale.y, transform.rotation, groundLayer))
-            {
-                if (Mathf.Abs(vsp) > 0)
-                {
-                    vsp = 0;
-                }
-            }
             UpdateRocketRotation();
             // The wave always moves diagonally at the path speed, doubled when small. Holding
             // reverses direction against gravity.
@@ -362,6 +355,14 @@ public class PlayerScript : MonoBehaviour
                 mult *= -1;
             }
             vsp = mult;
+            // The wave has no collider: a step that would end in terrain is not taken.
+            if (Physics.CheckBox(transform.position + transform.TransformDirection(new Vector3(0, vsp * Time.fixedDeltaTime, 0)), new Vector3(.25f, .250001f, .25f) / 2 * transform.localScale.y, transform.rotation, groundLayer))
+            {
+                if (Mathf.Abs(vsp) > 0)
+                {
+                    vsp = 0;
+                }
+            }
 
             var emission = runParticles.GetComponent<ParticleSystem>().emission;
             emission.rateOverTime = 0;

@@ -328,13 +328,6 @@ public class PlayerScriptEditor : PlayerScript
         }
         else if (isWave)
         {
-            // The wave has no collider, so this box check stops it against terrain. The 0.000001
-            // widens the box very slightly in Y.
-            if (Physics.CheckBox(transform.position, new Vector3(0.25f, 0.25f + 0.000001f, 0.25f) / 2.0f * transform.localScale.y, transform.rotation, groundLayer) && Mathf.Abs(vsp) > 0)
-            {
-                vsp = 0;
-            }
-
             UpdateRocketRotation();
 
             // The wave moves diagonally at the forward speed, doubled when small. It moves up when
@@ -351,6 +344,13 @@ public class PlayerScriptEditor : PlayerScript
             }
 
             vsp = wvsp;
+
+            // The wave has no collider, so this box check stops it against terrain: a step that
+            // would end in terrain is not taken. The 0.000001 widens the box very slightly in Y.
+            if (Physics.CheckBox(transform.position + transform.TransformDirection(new Vector3(0, vsp * Time.fixedDeltaTime, 0)), new Vector3(0.25f, 0.25f + 0.000001f, 0.25f) / 2.0f * transform.localScale.y, transform.rotation, groundLayer) && Mathf.Abs(vsp) > 0)
+            {
+                vsp = 0;
+            }
 
             var em = runParticles.GetComponent<ParticleSystem>().emission;
             em.rateOverTime = 0;
@@ -779,13 +779,15 @@ public class PlayerScriptEditor : PlayerScript
                 float theirYPos = theirLocalPos.y;
                 float myXPos = myLocalPos.x;
                 float theirXPos = theirLocalPos.x;
+                // Sideways the bound is half of the wall's scaled width.
+                float myWidth = collider.GetComponent<BoxCollider>().size.x * collider.transform.localScale.x / 2;
                 if (!(myYPos > theirYPos + myBox))
                 {
                     if (!(myYPos < theirYPos - myBox))
                     {
-                        if (!(myXPos > theirXPos + myBox))
+                        if (!(myXPos > theirXPos + myWidth))
                         {
-                            if (!(myXPos < theirXPos - myBox))
+                            if (!(myXPos < theirXPos - myWidth))
                             {
                                 Die();
                             }

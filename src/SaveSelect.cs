@@ -86,11 +86,22 @@ public class SaveSelect : MonoBehaviour
         }
 
         var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        // Only a Level is read back; any other type named in the file is refused.
+        bf.Binder = new LevelBinder();
 
-        Level data = (Level)bf.Deserialize(file);
-        file.Close();
+        using (file)
+        {
+            return (Level)bf.Deserialize(file);
+        }
+    }
 
-        return data;
+    private class LevelBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName == typeof(Level).FullName) return typeof(Level);
+            throw new System.Runtime.Serialization.SerializationException("Not a level: " + typeName);
+        }
     }
 
     public static void DeleteFile(string number)

@@ -151,6 +151,7 @@ public class MenuTests
     [InlineData("99999999", false, "90000", 90000)]
     [InlineData("", false, "0", 0)]
     [InlineData("", true, "", 700)]
+    [InlineData("-", false, "0", 0)]
     public void SongStart_ClampedToSongLengthInMs_EmptyResetsUnlessFocused(string typed, bool focused, string shown, int stored)
     {
         // song 0 is 90 s long; a reset field reaches the data on the next frame

@@ -282,6 +282,33 @@ public class PlayTests
     }
 
     [Fact]
+    public void GravityPadMatchingTheGravityJumpsWithoutAFlip()
+    {
+        PlayerScript player = Playtest();
+        TestSupport.Run("frames 3");
+        player.grav = 105.591f;
+        player.vsp = 0;
+        Touch(EditorItem(10), player);
+        Assert.Equal(-20.551f, player.vsp, 3);
+        Assert.Equal(105.591f, player.grav, 3);
+    }
+
+    [Theory]
+    [InlineData("Playtester")]
+    [InlineData("Overworld")]
+    public void WaveStopsOnTheFloorAndRisesOffIt(string scene)
+    {
+        PlayerScript player = Level(scene);
+        TestSupport.Run("frames 3");
+        player.SetCubeShape(2);
+        TestSupport.Run("frames 60");
+        Assert.False(player.dead);
+        Assert.InRange(player.transform.localPosition.y, -0.5f, -0.1f); // the floor's top is at -0.5
+        TestSupport.Run("hold Space", "frames 10", "release Space");
+        Assert.True(player.transform.localPosition.y > 0.5f);
+    }
+
+    [Fact]
     public void BuiltInPlayerOrbsReverseAndPadsJump()
     {
         PlayerScript player = Level("Blip Stream");
