@@ -218,17 +218,8 @@ public class PauseMenuManager : MonoBehaviour
 
     public static GameObject GetRecentCheckpoint()
     {
-        var checkpoints = GameObject.FindGameObjectsWithTag("Checkpoint");
-
-        // FindGameObjectsWithTag gives no ordering guarantee. A run only goes forward from the
-        // checkpoint it restarted at, so the newest is the one farthest along the path.
-        GameObject newest = null;
-        foreach (GameObject cp in checkpoints)
-        {
-            if (!newest || cp.GetComponent<CheckpointScript>().savedX >= newest.GetComponent<CheckpointScript>().savedX) newest = cp;
-        }
-
-        return newest;
+        // The same newest checkpoint that the player restores.
+        return PlayerScript.GetRecentCheckpoint();
     }
 
     public static void DestroyAllCheckpoints()
