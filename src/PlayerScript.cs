@@ -102,7 +102,7 @@ public class PlayerScript : MonoBehaviour
                 }
                 // Mode 2 is the wave, which runs without the cube collider. FixedUpdate applies
                 // the same rule every step.
-                if (cs.savedMode == 2)
+                if (cs.savedMode == (int)Shape.Wave)
                 {
                     CubeCollider.enabled = false;
                 }
@@ -653,9 +653,9 @@ public class PlayerScript : MonoBehaviour
         // Switching to the UFO while holding queues a jump when coming from the rocket or wave, or
         // from a cube that could still hit an orb. This keeps a held input from being lost at the
         // portal.
-        if (shapeIndex == 4 && jumpInput)
+        if (shapeIndex == (int)Shape.Ufo && jumpInput)
         {
-            if (prev == 1 || prev == 2 || (prev == 0 && canHitOrb))
+            if (prev == (int)Shape.Rocket || prev == (int)Shape.Wave || (prev == (int)Shape.Cube && canHitOrb))
             {
                 jumpInputPressed = true;
             }
@@ -668,25 +668,25 @@ public class PlayerScript : MonoBehaviour
     {
         if (isCube)
         {
-            return 0;
+            return (int)Shape.Cube;
         }
         if (isRocket)
         {
-            return 1;
+            return (int)Shape.Rocket;
         }
         if (isWave)
         {
-            return 2;
+            return (int)Shape.Wave;
         }
         if (isHedron)
         {
-            return 3;
+            return (int)Shape.Hedron;
         }
         if (isUfo)
         {
-            return 4;
+            return (int)Shape.Ufo;
         }
-        return 0;
+        return (int)Shape.Cube;
     }
     void DisableAllShapes()
     {

@@ -83,7 +83,7 @@ public class PlayerScriptEditor : PlayerScript
 
                 // Shape 2 is the wave, which has no collider. FixedUpdate enforces the same rule
                 // each step; this covers the time before the first step.
-                if (checkpoint.savedMode == 2)
+                if (checkpoint.savedMode == (int)Shape.Wave)
                 {
                     CubeCollider.enabled = false;
                 }
@@ -815,11 +815,11 @@ public class PlayerScriptEditor : PlayerScript
 
         // Entering the UFO while holding carries the input over as a fresh tap. From a cube this
         // happens only if it was airborne and able to hit orbs.
-        if (shapeIndex == 4)
+        if (shapeIndex == (int)Shape.Ufo)
         {
             if (jumpInput)
             {
-                if (currentShapeIndex == 1 || currentShapeIndex == 2 || (currentShapeIndex == 0 && canHitOrb))
+                if (currentShapeIndex == (int)Shape.Rocket || currentShapeIndex == (int)Shape.Wave || (currentShapeIndex == (int)Shape.Cube && canHitOrb))
                 {
                     jumpInputPressed = true;
                 }
@@ -828,7 +828,7 @@ public class PlayerScriptEditor : PlayerScript
 
         // Entering the solid turns the grav sign into a direction (2 if grav > 0, else 0) and
         // makes grav negative. Leaving maps it back.
-        if (shapeIndex == 3)
+        if (shapeIndex == (int)Shape.Hedron)
         {
             if (currentShapeIndex != shapeIndex)
             {
@@ -845,7 +845,7 @@ public class PlayerScriptEditor : PlayerScript
         }
         else
         {
-            if (currentShapeIndex == 3)
+            if (currentShapeIndex == (int)Shape.Hedron)
             {
                 if (gravDirection == 2)
                 {

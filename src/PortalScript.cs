@@ -114,7 +114,7 @@ public class PortalScript : MonoBehaviour
                 {
                     // For the solid, gravity is a direction (2 or 0) and grav keeps its sign. The
                     // other shapes flip grav.
-                    if (script.GetCubeShape() == 3)
+                    if (script.GetCubeShape() == (int)PlayerScript.Shape.Hedron)
                     {
                         if (Mathf.Sign(gravitySign) > 0)
                         {
