@@ -763,21 +763,21 @@ public class PlayerScript : MonoBehaviour
         if (obj.tag.ToString() == "Wall")
         {
             var size = 0.25f;
-            var _size = obj.GetComponent<BoxCollider>().size;
+            var wallSize = obj.GetComponent<BoxCollider>().size;
             // The wall is deadly only when the player's local Y is within half of the wall's
             // scaled collider height of its centre. Touching above or below that band counts as
             // landing on it or hitting it from underneath. The hedron is exempt.
-            size = _size.y * obj.transform.localScale.y / 2;
+            size = wallSize.y * obj.transform.localScale.y / 2;
             if (isHedron)
             {
                 return;
             }
             {
-                Vector3 localSelf = transform.localPosition;
-                Vector3 locl = transform.parent.transform.InverseTransformPoint(obj.transform.position);
-                float yOne = localSelf.y;
-                float yTwo = locl.y;
-                if (!(yOne > (yTwo + size) || yOne < (yTwo - size)))
+                Vector3 myLocalPos = transform.localPosition;
+                Vector3 theirLocalPos = transform.parent.transform.InverseTransformPoint(obj.transform.position);
+                float myYPos = myLocalPos.y;
+                float theirYPos = theirLocalPos.y;
+                if (!(myYPos > (theirYPos + size) || myYPos < (theirYPos - size)))
                 {
                     Die();
                 }
@@ -810,8 +810,7 @@ public class PlayerScript : MonoBehaviour
         }
 
         // With noDeath set, the win effects and deactivation are skipped entirely.
-        bool ignoreDeath = noDeath;
-        if (!ignoreDeath)
+        if (!noDeath)
 		{
             dead = true;
             transform.parent.gameObject.SetActive(false);
