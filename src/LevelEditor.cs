@@ -207,11 +207,11 @@ public class LevelEditor : MonoBehaviour
         //skybox, ground, and stars color
         GameObject level = GameObject.FindGameObjectWithTag("Ground");
         Material material = floors[floorId];
-        float tempFloat1, tempFloat2, tempFloat3;
-        Color.RGBToHSV(startingColor, out tempFloat1, out tempFloat2, out tempFloat3);
+        float h, s, v;
+        Color.RGBToHSV(startingColor, out h, out s, out v);
         // Value times 1 leaves the colour unchanged; this matches the multiplier slot in
         // LevelManager.
-        Color color = Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * 1);
+        Color color = Color.HSVToRGB(h, s, v * 1);
         
         //set material color
         if (backgroundId != 2) SetSkyboxColor(color);
@@ -220,10 +220,10 @@ public class LevelEditor : MonoBehaviour
         material.color = color;
         if (SkyMat2 != null)
         {
-            Color.RGBToHSV(color, out tempFloat1, out tempFloat2, out tempFloat3);
+            Color.RGBToHSV(color, out h, out s, out v);
             // Stars get the same hue and saturation at 40% brightness, for example value 0.9
             // becomes 0.36.
-            SetStarsColor(Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * 0.4f));
+            SetStarsColor(Color.HSVToRGB(h, s, v * 0.4f));
         }
     }
 

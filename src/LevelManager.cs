@@ -26,9 +26,9 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        float tempFloat1, tempFloat2, tempFloat3;
-        Color.RGBToHSV(levelColor, out tempFloat1, out tempFloat2, out tempFloat3);
-        Color color = Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * valueMultiplier);
+        float h, s, v;
+        Color.RGBToHSV(levelColor, out h, out s, out v);
+        Color color = Color.HSVToRGB(h, s, v * valueMultiplier);
         // Background 2 is skipped, matching the editor, so that skybox keeps its own tint.
         if (LevelEditor.backgroundId != 2) SetSkyboxColor(Color.Lerp(GetSkyboxColor(), color, 0.05f));
         // groundMat is a shared asset, so this fade changes the material for every user and
@@ -36,9 +36,9 @@ public class LevelManager : MonoBehaviour
         groundMat.color = Color.Lerp(groundMat.color, color, 0.05f);
         if (SkyMat2 != null)
         {
-            Color.RGBToHSV(color, out tempFloat1, out tempFloat2, out tempFloat3);
+            Color.RGBToHSV(color, out h, out s, out v);
             // Stars aim at 40% of the level colour's brightness, fading 5% per step.
-            SetStarsColor(Color.Lerp(GetStarsColor(), Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * 0.4f), 0.05f));
+            SetStarsColor(Color.Lerp(GetStarsColor(), Color.HSVToRGB(h, s, v * 0.4f), 0.05f));
         }
     }
 

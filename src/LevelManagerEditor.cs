@@ -27,17 +27,17 @@ public class LevelManagerEditor : MonoBehaviour
 
     void FixedUpdate()
     {
-        float tempFloat1, tempFloat2, tempFloat3;
-        Color.RGBToHSV(levelColor, out tempFloat1, out tempFloat2, out tempFloat3);
-        Color color = Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * valueMultiplier);
+        float h, s, v;
+        Color.RGBToHSV(levelColor, out h, out s, out v);
+        Color color = Color.HSVToRGB(h, s, v * valueMultiplier);
         // Same 5% per fixed step fade as LevelManager; background 2 keeps its own tint.
         if (LevelEditor.backgroundId != 2) SetSkyboxColor(Color.Lerp(GetSkyboxColor(), color, 0.05f));
         groundMat.color = Color.Lerp(groundMat.color, color, 0.05f);
         if (SkyMat2 != null)
         {
-            Color.RGBToHSV(color, out tempFloat1, out tempFloat2, out tempFloat3);
+            Color.RGBToHSV(color, out h, out s, out v);
             // Stars use the same hue at 40% brightness.
-            SetStarsColor(Color.Lerp(GetStarsColor(), Color.HSVToRGB(tempFloat1, tempFloat2, tempFloat3 * 0.4f), 0.05f));
+            SetStarsColor(Color.Lerp(GetStarsColor(), Color.HSVToRGB(h, s, v * 0.4f), 0.05f));
         }
     }
 
