@@ -137,7 +137,6 @@ public class CameraAnimator : MonoBehaviour // [X, Y, Z, Time]
         // Point the path in the right direction..
         Vector3 lastPoint;
         Vector3 secondLastPoint;
-        Vector3 finalPoint;
         // Place a bunch of points...
         for (int i = 0; i < d.GetLength(0); i++)
         {

@@ -205,7 +205,6 @@ public class LevelEditor : MonoBehaviour
     {
         UpdateMaterials();
         //skybox, ground, and stars color
-        GameObject level = GameObject.FindGameObjectWithTag("Ground");
         Material material = floors[floorId];
         float h, s, v;
         Color.RGBToHSV(startingColor, out h, out s, out v);

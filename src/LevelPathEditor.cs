@@ -198,7 +198,6 @@ public class LevelPathEditor : MonoBehaviour
         arrow.SetActive(selectedAnchor != null && pathIs3d);
         if (arrow.activeSelf)
         {
-            int arrowSelectedIndex = anchorObjects.IndexOf(selectedAnchor);
             arrow.transform.position = selectedAnchor.transform.position;
             float distance = pathCreator.path.GetClosestDistanceAlongPath(selectedAnchor.transform.position);
             arrow.transform.rotation = pathCreator.path.GetRotationAtDistance(distance);

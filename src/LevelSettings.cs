@@ -69,7 +69,6 @@ public class LevelSettings : MonoBehaviour
 
         if (songStartIsValid && myAudioSource.clip != null)
         {
-            int input = int.Parse(songStartField.text);
             // The start time is in milliseconds, so it is clamped to the clip length times 1000; a
             // 90.5 s clip caps it at 90500.
             if (int.Parse(songStartField.text) > myAudioSource.clip.length * 1000)

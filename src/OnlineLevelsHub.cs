@@ -50,8 +50,6 @@ public class OnlineLevelsHub : MonoBehaviour
     {
         if (id == -1) { return; } // no id so no addition
 
-        int nChildren = rectTransform.childCount;
-
         LevelButtonScript newLevelButton = Instantiate(levelButton, rectTransform).GetComponent<LevelButtonScript>();
         newLevelButton.id = id;
         newLevelButton.levelName = levelName;

@@ -43,9 +43,7 @@ public class OrbScript : MonoBehaviour
         {
             PlayerScript player = collidedGameObject.GetComponent<PlayerScript>();
 
-            bool activate = false;
-
-            activate = player.jumpInput && player.canHitOrb;
+            bool activate = player.jumpInput && player.canHitOrb;
 
             if (player is PlayerScriptEditor)
             {

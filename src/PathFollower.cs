@@ -41,7 +41,7 @@ public class PathFollower : MonoBehaviour
         if (!isMoving)
         {
             GameObject musicCheck = GameObject.FindGameObjectWithTag("EternalMusic");
-            AudioSource musicScript = GameObject.FindGameObjectWithTag("Music").GetComponent<AudioSource>();
+            AudioSource musicSource = GameObject.FindGameObjectWithTag("Music").GetComponent<AudioSource>();
 
             isMoving = true;
             FindObjectOfType<Animator>().Play("Cam Animation 1", 0, 0f);
@@ -60,9 +60,9 @@ public class PathFollower : MonoBehaviour
                     }
                 }
             }
-            else if(musicScript.enabled)
+            else if(musicSource.enabled)
             {
-                musicScript.Play();
+                musicSource.Play();
             }
         }
         else

@@ -1,4 +1,5 @@
-using System.Collections.Generic; using PathCreation;
+using System.Collections.Generic;
+using PathCreation;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -207,7 +207,7 @@ public class PauseMenuManager : MonoBehaviour
 
     public void DeleteCheckpoint()
     {
-        // finds highest index checkpoint
+        // finds the newest checkpoint
 
         var recent = GetRecentCheckpoint();
         if (recent != null)

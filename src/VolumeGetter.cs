@@ -29,7 +29,6 @@ public class VolumeGetter : MonoBehaviour
     public float GetVolume()
     {
             currentUpdateTime += Time.deltaTime;
-            var step = currentUpdateTime;
             currentUpdateTime = 0;
 
             // Get the data of the current clip
